@@ -1,0 +1,7 @@
+public enum ShipType
+{
+    Corvette,
+    Shooner,
+    Drakar,
+    Frigate
+}
