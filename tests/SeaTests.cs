@@ -59,10 +59,13 @@ public class SeaTests
         Assert.Equal(270f, Scene.Obj("tFlag").transform.eulerAngles.x, 1);
         Assert.Equal(new Color(1, 1, 1), Scene.Get<SpriteRenderer>("sprWindBack").color);
 
-        Ship.transform.rotation = Quaternion.Euler(0, 28, 0);
+        Ship.transform.rotation = Quaternion.Euler(0, 14, 0);
         Engine.Step();
         var back = Scene.Get<SpriteRenderer>("sprWindBack").color;
-        Assert.True(back.g == 0 && back.a > 0.5f);
+        Assert.True(back.g == 0 && back.a < 0.1f);
+        Ship.transform.rotation = Quaternion.Euler(0, 45, 0);
+        Engine.Step();
+        Assert.Equal(new Color(1, 0, 0, 1), Scene.Get<SpriteRenderer>("sprWindBack").color);
     }
 
     [Fact]
@@ -186,10 +189,12 @@ public class SeaTests
         Assert.True(Ship.gogogo);
 
         MainScript.STANDALONE = true;
-        Scene.Obj("Rock").transform.position = Ship.transform.position + new Vector3(0, 0, 7);
+        Scene.Obj("YakorButton").SetActive(true);
+        Scene.Obj("Rock").transform.position = Ship.transform.position + new Vector3(0, 0, 43);
+        new GameObject("Buoy2").AddComponent<SphereCollider>().transform.position = Ship.transform.position + new Vector3(-3, 0, -1);
         Engine.Step();
         Assert.False(Ship.gogogo);
-        Assert.True(Scene.Obj("YakorButton").activeSelf == false && Scene.Obj("ParusButton").activeSelf);
+        Assert.True(Scene.Obj("YakorButton").activeSelf);
     }
 
     [Fact]

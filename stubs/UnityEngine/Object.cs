@@ -93,7 +93,7 @@ namespace UnityEngine
         static string Path(Transform t) => (t.parent == null ? "" : Path(t.parent)) + "/" + t.name;
 
         internal static IEnumerable<T> Live<T>() =>
-            all.ToArray().Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components.OfType<T>());
+            all.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>());
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
@@ -298,7 +298,7 @@ namespace UnityEngine
     {
         internal static bool loading;
 
-        static IEnumerable<MonoBehaviour> Scripts() => GameObject.Live<MonoBehaviour>().Where(b => b.enabled && !b.gone);
+        static IEnumerable<MonoBehaviour> Scripts() => GameObject.Live<MonoBehaviour>().Where(b => b.enabled);
 
         /// <summary>Awake for each script of an active object that has not woken, unless a scene is
         /// being built: then its fields are set first.</summary>
