@@ -84,7 +84,9 @@ public class ChoiceLock : MonoBehaviour
 
         objPanel.SetActive(true);
           
-        while (k <= 1 && isOpen)
+        // Ten float steps of 0.1 pass 1 by a hair, so the bound has a margin that lets the last
+        // frame write full alpha.
+        while (k < 1.05f && isOpen)
         {
             foreach (var item in masIm)
             {

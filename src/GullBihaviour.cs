@@ -42,8 +42,9 @@ public class GullBihaviour : MonoBehaviour
         //Плавное появление.
         Vector3 startScale = transform.localScale;
         transform.localScale = Vector3.zero;
-        // Grows from zero to its original scale in steps of 0.1, about 11 frames.
-        for (float k = 0; k <= 1; k += 0.1f)
+        // Grows from zero to its original scale in steps of 0.1, about 11 frames. The bound has a
+        // margin because the float steps pass 1 by a hair before the last one.
+        for (float k = 0; k < 1.05f; k += 0.1f)
         {
             transform.localScale = Vector3.Lerp(Vector3.zero, startScale, k);
             yield return true;
@@ -235,6 +236,8 @@ public class GullBihaviour : MonoBehaviour
 
     void OnDestroy()
     {
+        // Both removal checks can pass in one frame; the callback is cleared so it runs once.
+        onDestroy = null;
         Destroy(gameObject);
     }
 

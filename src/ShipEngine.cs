@@ -71,13 +71,13 @@ public class ShipEngine : MonoBehaviour {
 			// Using Time.deltaTime as the Lerp factor eases toward the target rather than taking a
 			// fixed time. Since steer stays within -1..1, the sideways roll reaches at most half
 			// of sidewayRoll: with sidewayRoll 10 and steer 1, z tilts by -5.
-			shipMeshTform.localRotation = Quaternion.Lerp(shipMeshTform.localRotation, Quaternion.Euler(startShipMeshEuler.x - backRoll, startShipMeshEuler.y, startShipMeshEuler.z - sidewayRoll * (steer*0.5f)), Time.deltaTime);
+			shipMeshTform.localRotation = Quaternion.Lerp(shipMeshTform.localRotation, Quaternion.Euler(startShipMeshEuler.x - forwardRoll, startShipMeshEuler.y, startShipMeshEuler.z - sidewayRoll * (steer*0.5f)), Time.deltaTime);
 
 		}
 		else if (boost < 0f)
 		{
 			
-			shipMeshTform.localRotation = Quaternion.Lerp(shipMeshTform.localRotation, Quaternion.Euler(startShipMeshEuler.x + forwardRoll, startShipMeshEuler.y, startShipMeshEuler.z - sidewayRoll * (steer * 0.5f)), Time.deltaTime);
+			shipMeshTform.localRotation = Quaternion.Lerp(shipMeshTform.localRotation, Quaternion.Euler(startShipMeshEuler.x + backRoll, startShipMeshEuler.y, startShipMeshEuler.z - sidewayRoll * (steer * 0.5f)), Time.deltaTime);
 
 		}
 		else
@@ -137,7 +137,7 @@ public class ShipEngine : MonoBehaviour {
 	
 	protected virtual void UpdateDrag (){
 		// horizontal drag for the brakes
-		rbody.AddForce(-tform.right * rbody.velocity.x * dragMult);
+		rbody.AddForce(-tform.right * relativeVelocity.x * dragMult);
 	}
 
 	protected virtual void ApplyGravity()

@@ -164,10 +164,10 @@ public class Shop : MonoBehaviour
 	public void AddMaxCores()  // Увеличение количества ядер в вылете
 	{
 		MainScript.RobMoney(200);
+		MainScript.CoresPerShot++;
 		SoundPlayer.Instance.Play("coins", 1f);
 		NewDataMoney();
 		textMainMoney.text = string.Empty + MainScript.Money;
-		MainScript.CoresPerShot++;
 	}
 
 	public void AddMaxLife()   // Увеличиение здоровья корабля
