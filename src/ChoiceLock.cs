@@ -143,16 +143,13 @@ public class ChoiceLock : MonoBehaviour
     {
         LockParam lockPar = GetShipLockParam(type);
 
-        // This is a local variable that shadows the isOpen field and does not change it.
-        bool isOpen = false;
-
         // A ship is open only when all three stats are at or above their targets: level, damage
         // and last hits.
-        isOpen = lockPar.level <= ScoreResult.StatGetLevel();
-        isOpen = isOpen && !(lockPar.damage > ScoreResult.StatGetDamage());
-        isOpen = isOpen && !(lockPar.lastHits > ScoreResult.StatGetLastHits());
+        bool unlocked = lockPar.level <= ScoreResult.StatGetLevel();
+        unlocked = unlocked && !(lockPar.damage > ScoreResult.StatGetDamage());
+        unlocked = unlocked && !(lockPar.lastHits > ScoreResult.StatGetLastHits());
         
-        return isOpen;
+        return unlocked;
     }
 
     LockParam GetShipLockParam(ShipType shipType)

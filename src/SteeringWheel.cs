@@ -45,8 +45,7 @@ public class SteeringWheel : MonoBehaviour
         {
             Vector3 touchPos = Vector3.zero;        // Экранная точка нажатия
             float dot;                              // Скалярное произведение для определения направления
-            // This local shadows the static field. The static is written explicitly below.
-            float steerAngle;
+            float targetAngle;
             float currRectAngle;                    // Текущий угол колеса
 
             touchPos = GetTouch().position;
@@ -57,12 +56,12 @@ public class SteeringWheel : MonoBehaviour
 
             // Angle is unsigned (0..180). Clamping to 90 limits the wheel to a quarter turn, and a
             // touch below centre still reads 90.
-            steerAngle = Vector2.Angle(Vector2.up, rotatePoint);        // Угол между двумя векторами нацеливания курса нос->курсор движения
+            targetAngle = Vector2.Angle(Vector2.up, rotatePoint);       // Угол между двумя векторами нацеливания курса нос->курсор движения
             dot = Vector2.Dot(rotatePoint, Vector2.left);               // Определяем произведение для определения куда повернуть
             // A touch left of centre gives +1, so the angle is positive.
             dot = dot / Mathf.Abs(dot);                                 // Нормализуем его со знаком  1-услан право    -1-ушли влево
-            steerAngle = Mathf.Clamp(steerAngle, 0.0f, 90.0f);          // Охватим угловым значением в требуемых пределах
-            steerAngle = steerAngle * dot;                              // Добавляем направления
+            targetAngle = Mathf.Clamp(targetAngle, 0.0f, 90.0f);         // Охватим угловым значением в требуемых пределах
+            targetAngle = targetAngle * dot;                             // Добавляем направления
 
 
 
@@ -75,10 +74,10 @@ public class SteeringWheel : MonoBehaviour
 
             // At most 7 degrees per frame toward the finger, so a quarter turn takes about 13
             // frames.
-            currRectAngle = Mathf.MoveTowardsAngle(currRectAngle, steerAngle, 7f);
+            currRectAngle = Mathf.MoveTowardsAngle(currRectAngle, targetAngle, 7f);
             rect.localEulerAngles = new Vector3(0.0f, 0.0f, currRectAngle);
 
-            SteeringWheel.steerAngle = currRectAngle;
+            steerAngle = currRectAngle;
         }
         else if (state == 2)
         {
@@ -102,7 +101,7 @@ public class SteeringWheel : MonoBehaviour
             }
 
             rect.localEulerAngles = new Vector3(0.0f, 0.0f, currRectAngle);
-            SteeringWheel.steerAngle = currRectAngle;
+            steerAngle = currRectAngle;
         }
     }
 
