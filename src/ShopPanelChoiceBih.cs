@@ -139,14 +139,13 @@ public class ShopPanelChoiceBih : MonoBehaviour
         {
             // First throws if no button has this type.
             BtnShip btn = masBtnShips.First(a => a.type == type);
-            Transform tPos = btn.tCamPos;
 
             // Controls stay off while the camera moves, so a second choice cannot begin midway.
             InActivate();
             btn.BtnLastOff();
             objBtnPlay.SetActive(false);
 
-            StartCoroutine(CoroutMoveCamTo(tPos, delegate {
+            StartCoroutine(CoroutMoveCamTo(btn.tCamPos, delegate {
 
                 SetIndicators(type);
                 
@@ -183,14 +182,14 @@ public class ShopPanelChoiceBih : MonoBehaviour
     // Indicators
     void SetIndicators(ShipType type)
     {
-        ShipIndicators ii = masShipIndicators.First(a => a.shipType == type);
+        ShipIndicators indicators = masShipIndicators.First(a => a.shipType == type);
 
         // Stats are shown as percentages: ms 1.2 displays as 120.
-        textHP.text = (ii.hp * 100f).ToString();
-        textMS.text = (ii.ms * 100f).ToString();
-        textDMG.text = (ii.dmg * 100f).ToString();
+        textHP.text = (indicators.hp * 100f).ToString();
+        textMS.text = (indicators.ms * 100f).ToString();
+        textDMG.text = (indicators.dmg * 100f).ToString();
 
-        ShipIndicators.statShipIndicators = ii;
+        ShipIndicators.statShipIndicators = indicators;
     }
 
     // Move cam to...
