@@ -118,7 +118,7 @@ public class ShipEngine : MonoBehaviour {
 
 		// This compares the full velocity, including vertical, and only stops adding thrust.
 		// Coasting can still carry the ship slightly above maxSpeed.
-		if (GetComponent<Rigidbody>().velocity.magnitude < maxSpeed)
+		if (rbody.velocity.magnitude < maxSpeed)
 		{
 			rbody.AddForce(tform.forward * forceAccel);
 		}

@@ -59,8 +59,7 @@ public class WindDetector : MonoBehaviour
 
 	void Update()
 	{
-		vectWind = WindContorller.vectWind;
-		vectWind = new Vector3(vectWind.x, 0, vectWind.y);
+		vectWind = new Vector3(WindContorller.vectWind.x, 0, WindContorller.vectWind.y);
 
 		// angleForw runs from 0 to 180. windK maps it to 0–1, so 90° gives 0.5.
 		angleForw = Vector3.Angle(tShip.forward, vectWind);
@@ -139,7 +138,7 @@ public class WindDetector : MonoBehaviour
 
 			sprWindBack.color = Color.Lerp(colWinBackEmpty, colWinBackFull, K);
 
-			tWindBack.transform.localRotation = transform.localRotation;
+			tWindBack.localRotation = transform.localRotation;
 		}
 	}
 
