@@ -7,7 +7,7 @@ public class HangarTests
     static Vector3 CameraPosition => Camera.main.transform.position;
 
     [Fact]
-    public void H1_ChoosingAShipGlidesTheCameraThenShowsItsIndicators()
+    public void ChoosingAShipGlidesTheCameraThenShowsItsIndicators()
     {
         Scene.Load("Hangar");
         Engine.Step();
@@ -42,7 +42,7 @@ public class HangarTests
     }
 
     [Fact]
-    public void H1_TheHangarReopensOnTheLastChosenShip()
+    public void TheHangarReopensOnTheLastChosenShip()
     {
         Scene.Load("Hangar");
         Engine.Step();
@@ -55,7 +55,7 @@ public class HangarTests
     }
 
     [Fact]
-    public void H2_AShipOpensOnlyWhenEveryStatReachesItsTarget()
+    public void AShipOpensOnlyWhenEveryStatReachesItsTarget()
     {
         Scene.Load("Hangar");
         var choiceLock = Scene.Get<ChoiceLock>("ChoiceLock");
@@ -74,7 +74,7 @@ public class HangarTests
     }
 
     [Fact]
-    public void H2_TheLockDialogFadesInWithCurrentAndTargetValuesAndCloses()
+    public void TheLockDialogFadesInWithCurrentAndTargetValuesAndCloses()
     {
         Scene.Load("Hangar");
         PlayerPrefs.SetInt("Level", 3);
@@ -99,7 +99,7 @@ public class HangarTests
     }
 
     [Fact]
-    public void H3_OpenHidesTheHangarFadesInThenShowsTheHealthTab()
+    public void OpenHidesTheHangarFadesInThenShowsTheHealthTab()
     {
         Scene.Load("Hangar");
         Engine.Step();
@@ -116,7 +116,7 @@ public class HangarTests
     }
 
     [Fact]
-    public void H3_ATierIsBoughtOnlyWithEnoughCoinsAndOnlyOncePerCategory()
+    public void ATierIsBoughtOnlyWithEnoughCoinsAndOnlyOncePerCategory()
     {
         Scene.Load("Hangar");
         PlayerPrefs.SetInt("Money", 350);
@@ -146,7 +146,7 @@ public class HangarTests
     }
 
     [Fact]
-    public void H4_HangarShipsBobHalfARadianApart()
+    public void HangarShipsBobHalfARadianApart()
     {
         Scene.Load("Hangar");
         Engine.Step(50);
@@ -156,7 +156,7 @@ public class HangarTests
     }
 
     [Fact]
-    public void H5_PlayLoadsTheSeaAndAnUnknownSceneIsLogged()
+    public void PlayLoadsTheSeaAndAnUnknownSceneIsLogged()
     {
         Scene.Load("Hangar");
         Engine.Step(102);
@@ -174,7 +174,7 @@ public class HangarTests
     }
 
     [Fact]
-    public void H6_TheStoreFillsItsItemsAndAnswersUnpaid()
+    public void TheStoreFillsItsItemsAndAnswersUnpaid()
     {
         Scene.Load("Hangar");
         var manager = DDDStoreManager.Instance;
@@ -189,7 +189,7 @@ public class HangarTests
     }
 
     [Fact]
-    public void H6_AnUnavailableProductIsLoggedWithNoCallback()
+    public void AnUnavailableProductIsLoggedWithNoCallback()
     {
         Scene.Load("Hangar");
         var local = new DDDItemBase { id = "local_only" };
@@ -200,7 +200,7 @@ public class HangarTests
     }
 
     [Fact]
-    public void H6_WhenTheStorePaysThePurchaseCompletesAndRestoreSucceeds()
+    public void WhenTheStorePaysThePurchaseCompletesAndRestoreSucceeds()
     {
         Scene.Load("Hangar");
         UnityEngine.Purchasing.UnityPurchasing.pays = true;

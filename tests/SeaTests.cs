@@ -25,7 +25,7 @@ public class SeaTests
     }
 
     [Fact]
-    public void S1_TheFirstWindBlowsFromBehindTheCameraThenEasesToNewWinds()
+    public void TheFirstWindBlowsFromBehindTheCameraThenEasesToNewWinds()
     {
         Scene.Load("Sea");
         Engine.Step();
@@ -45,7 +45,7 @@ public class SeaTests
     }
 
     [Fact]
-    public void S2_TheIndicatorReadsTheWindAgainstTheHeading()
+    public void TheIndicatorReadsTheWindAgainstTheHeading()
     {
         Scene.Load("Sea");
         Engine.Step(2);
@@ -69,7 +69,7 @@ public class SeaTests
     }
 
     [Fact]
-    public void S2_ArrowsRunInAndRestartFarOutOneByOne()
+    public void ArrowsRunInAndRestartFarOutOneByOne()
     {
         Scene.Load("Sea");
         Engine.Step(57);
@@ -84,7 +84,7 @@ public class SeaTests
     }
 
     [Fact]
-    public void S2_SailsOpenAndCloseAFramePerHundredthAndTurnToTheWindSide()
+    public void SailsOpenAndCloseAFramePerHundredthAndTurnToTheWindSide()
     {
         Scene.Load("Sea");
         Engine.Step();
@@ -104,7 +104,7 @@ public class SeaTests
     }
 
     [Fact]
-    public void S3_TheShipSailsWithTheWindStopsAtAnchorAndSteersByTheWheel()
+    public void TheShipSailsWithTheWindStopsAtAnchorAndSteersByTheWheel()
     {
         CalmSea();
         Ship.GetParus();
@@ -126,7 +126,7 @@ public class SeaTests
     }
 
     [Fact]
-    public void S4_TheWheelFollowsTheFingerUpToAQuarterTurnAndReturns()
+    public void TheWheelFollowsTheFingerUpToAQuarterTurnAndReturns()
     {
         CalmSea();
         var wheel = Scene.Get<SteeringWheel>("Wheel");
@@ -155,7 +155,7 @@ public class SeaTests
     }
 
     [Fact]
-    public void S5_HittingTheRockStopsTheShipAndSwapsTheAnchorForTheSail()
+    public void HittingTheRockStopsTheShipAndSwapsTheAnchorForTheSail()
     {
         CalmSea();
         Scene.Obj("YakorButton").SetActive(true);
@@ -169,7 +169,7 @@ public class SeaTests
     }
 
     [Fact]
-    public void S5_CoresAreIgnoredAndOnlyAnObstacleAheadStopsTheShip()
+    public void CoresAreIgnoredAndOnlyAnObstacleAheadStopsTheShip()
     {
         CalmSea();
         Ship.GetParus();
@@ -198,7 +198,7 @@ public class SeaTests
     }
 
     [Fact]
-    public void S6_ACoreTakesFiveTimesItsDamageOffHealthWithOneSound()
+    public void ACoreTakesFiveTimesItsDamageOffHealthWithOneSound()
     {
         Scene.Load("Sea");
         var output = Scene.Output(() => Engine.Step(60));
@@ -226,7 +226,7 @@ public class SeaTests
     }
 
     [Fact]
-    public void S6_AFallenCoreIsRemovedOnlyWhileTheGameRuns()
+    public void AFallenCoreIsRemovedOnlyWhileTheGameRuns()
     {
         CalmSea();
         Scene.Get<Shop>("Shop").IntoShopButton();
@@ -239,7 +239,7 @@ public class SeaTests
     }
 
     [Fact]
-    public void S7_ThePortShopSellsAndReturnsToTheGame()
+    public void ThePortShopSellsAndReturnsToTheGame()
     {
         CalmSea();
         PlayerPrefs.SetInt("Money", 1000);
@@ -285,7 +285,7 @@ public class SeaTests
     }
 
     [Fact]
-    public void S7_TheShopHidesWhatTheCoinsCannotPayAndStopsAtFiveCoresPerShot()
+    public void TheShopHidesWhatTheCoinsCannotPayAndStopsAtFiveCoresPerShot()
     {
         CalmSea();
         var shop = Scene.Get<Shop>("Shop");
@@ -302,7 +302,7 @@ public class SeaTests
     }
 
     [Fact]
-    public void S8_AGullGrowsInFliesAndLeavesWhenUnseen()
+    public void AGullGrowsInFliesAndLeavesWhenUnseen()
     {
         Scene.Load("Sea");
         var gull = Scene.Obj("Gull");
@@ -320,7 +320,7 @@ public class SeaTests
     }
 
     [Fact]
-    public void S8_AGullTooFarFromTheCameraLeaves()
+    public void AGullTooFarFromTheCameraLeaves()
     {
         Scene.Load("Sea");
         Engine.Step();
@@ -332,7 +332,7 @@ public class SeaTests
     }
 
     [Fact]
-    public void S9_TheWaterFollowsTheShipAtItsOwnHeight()
+    public void TheWaterFollowsTheShipAtItsOwnHeight()
     {
         CalmSea();
         var water = Scene.Obj("Water").transform;
